@@ -1,0 +1,10 @@
+namespace Harkkatyo.src.Scenes.Parts
+{
+     enum Orientation
+    {
+        LEFT,
+        RIGHT,
+        UP,
+        DOWN
+    };
+}

@@ -1,0 +1,10 @@
+namespace Harkkatyo.src.Components
+{
+    enum TYPE
+    {
+        Triangles,
+        Quads,
+        Points
+    }
+
+}

@@ -1,0 +1,10 @@
+using Jypeli;
+
+namespace Harkkatyo.src.Components
+{
+    enum POLYGON_TYPE
+    {
+        TRIANGLE,
+        QUAD
+    }   
+}
