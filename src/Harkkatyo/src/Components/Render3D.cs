@@ -175,6 +175,11 @@ namespace Harkkatyo.src.Components
             return new Matrix { M11 = 1, M14 = x, M22 = 1, M24 = y, M33 = 1, M34 = z, M44 = 1 };
         }
 
+        public static double ToRadian(double degrees)
+        {
+            return degrees * Math.PI / 180.0;
+        }
+
         // Create a LookAt Matrix (The camera-matrix)
         private Matrix CreateLookAtMatrix(Vector3 eyePos, Vector3 centerPos, Vector3 upDir)
         {

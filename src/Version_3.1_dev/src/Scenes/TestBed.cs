@@ -101,7 +101,7 @@ namespace Harkkatyo.src.Scenes.Parts
 		}
 		public override void Update(double delta)
 		{
-			wutte.MoveLineToYposLineByLine(startTimes, t.CurrentTime, 0.0, false);
+			wutte.MoveLineToYposLineByLine(startTimes, t.CurrentTime, 0.0, false, 10);
 			if (SyncManager.QuerySync(15))
 			{
 				ScreenBlinker.Blink(Color.HotPink, 0.005, 5);
