@@ -33,7 +33,6 @@ namespace Harkkatyo.src
             if (syncThread != null && syncThread.IsAlive)
             {
                 Console.WriteLine("Aborting syncThread...");
-                syncThread.Abort();
                 syncManager.StopThread();
                 syncThread.Join();
             }
@@ -45,7 +44,7 @@ namespace Harkkatyo.src
         /// <param name="filename"></param>
         public static void LoadSong(string filename)
         {
-            stream = Bass.BASS_StreamCreateFile("data\\" + filename, 0, 0, BASSFlag.BASS_DEFAULT);
+            stream = Bass.BASS_StreamCreateFile("data/" + filename, 0, 0, BASSFlag.BASS_DEFAULT);
             if( stream == 0)
                 throw new ArgumentException(Bass.BASS_ErrorGetCode().ToString(), "MusicManager.LoadSong(string filename)");
         }

@@ -80,7 +80,7 @@ namespace Harkkatyo
         /// <param name="filename"></param>
         private static void LoadSyncData(string filename)
         {
-            string[] readText = File.ReadAllLines("data\\" + filename);
+            string[] readText = File.ReadAllLines("data/" + filename);
             int splitIndex;
             double s;
             foreach (string line in readText)

@@ -315,7 +315,7 @@ namespace Harkkatyo.src.Components
 				return;
 			}
 
-			String[] lines = File.ReadAllLines("data\\" + filename);
+			String[] lines = File.ReadAllLines("data/" + filename);
 
 			Vector4[] vertices;
 			List<Vector4> storedVertices = new List<Vector4>();
