@@ -177,7 +177,7 @@ namespace Harkkatyo.src.Components
 
         public static double ToRadian(double degrees)
         {
-            return degrees * Math.PI / 180.0;
+            return MathHelper.ToRadians((float)degrees);
         }
 
         // Create a LookAt Matrix (The camera-matrix)
