@@ -118,8 +118,7 @@ namespace Harkkatyo.src.Components
 
         private void CreateProjectionMatrix(float fov, float near, float far)
         {
-            fov = MathHelper.ToRadians(fov);
-            projectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45), 1, near, far);
+            projectionMatrix = Matrix.CreatePerspectiveFieldOfView(fov, 1, near, far);
         }
 
 
@@ -192,9 +191,9 @@ namespace Harkkatyo.src.Components
             y = Vector3.Cross(x, z);
 
             Matrix view;
-            view.M11 = x.X; view.M12 = y.X; view.M13 = -z.X; view.M14 = 0.0f;
-            view.M21 = x.Y; view.M22 = y.Y; view.M23 = -z.Y; view.M24 = 0.0f;
-            view.M31 = x.Z; view.M32 = y.Z; view.M33 = -z.Z; view.M34 = 0.0f;
+            view.M11 = x.X; view.M12 = x.Y; view.M13 = x.Z; view.M14 = 0.0f;
+            view.M21 = y.X; view.M22 = y.Y; view.M23 = y.Z; view.M24 = 0.0f;
+            view.M31 = -z.X; view.M32 = -z.Y; view.M33 = -z.Z; view.M34 = 0.0f;
             view.M41 = 0.0f; view.M42 = 0.0f; view.M43 = 0.0f; view.M44 = 1.0f;
 
             view *= Translate(-eyePos.X, -eyePos.Y, -eyePos.Z);
