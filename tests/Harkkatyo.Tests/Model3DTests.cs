@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Harkkatyo.src.Components;
 using Jypeli;
@@ -57,6 +58,28 @@ namespace Harkkatyo.Tests
 
             Assert.Equal(60 * 2, xs.Length);
             Assert.Equal(0.0, xs.Min() + xs.Max(), 2);
+        }
+
+        [Fact]
+        public void ExportedObjFilesWithTextureCoordinatesNormalsAndSlashesLoadTheSameShape()
+        {
+            File.WriteAllLines("data/plain-tiles.obj", new[]
+            {
+                "v -1.0 0.0 -1.0", "v 1.0 0.0 -1.0", "v 1.0 0.0 1.0", "v -1.0 0.0 1.0",
+                "f 1 2 3 4", "f 1 2 3",
+            });
+            File.WriteAllLines("data/exported-tiles.obj", new[]
+            {
+                "# exported", "v -1.0 0.0 -1.0", "vt 0.0 0.0", "v 1.0 0.0 -1.0", "vt 1.0 0.0", "vn 0.0 1.0 0.0",
+                "v 1.0 0.0 1.0", "vt 1.0 1.0", "v -1.0 0.0 1.0", "vt 0.0 1.0",
+                "f 1/1/1 2/2/1 3/3/1 4/4/1", "f 1//1 2//1 3//1 ",
+            });
+
+            Canvas plain = Draw("plain-tiles.obj", new Vector3(0f, 0f, -1f), FieldOfView, 30.0);
+            Canvas exported = Draw("exported-tiles.obj", new Vector3(0f, 0f, -1f), FieldOfView, 30.0);
+
+            Assert.Equal((4 + 3) * 2, exported.vertexCount);
+            Assert.Equal(plain.vertices.Take(plain.vertexCount), exported.vertices.Take(exported.vertexCount));
         }
     }
 }

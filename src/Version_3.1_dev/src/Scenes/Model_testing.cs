@@ -276,7 +276,7 @@ namespace Harkkatyo.src.Components
 				zPos = zPos / zMax;
 				zPos++;
 			}
-			zPos = (zPos * 0.5);
+			zPos = Math.Clamp(zPos * 0.5, 0.0, 1.0);
 			return ((byte)(255.0 * zPos));
 		}
 		protected void ConstructModelMatrix()
@@ -328,7 +328,7 @@ namespace Harkkatyo.src.Components
 				}
 				char lineType = line[0];
 
-				if (lineType.CompareTo('v') == 0)
+				if (lineType.CompareTo('v') == 0 && line[1] == ' ')
 				{
 					float x, y, z;
 					String[] subLine = line.Split(' ');
@@ -359,7 +359,7 @@ namespace Harkkatyo.src.Components
 				{
 					bool isQuad = true;
 					int [] indices = new int[4];
-					String[]subLine = line.Split(' ');
+					String[]subLine = Array.ConvertAll(line.Split(new char[] {' '}, StringSplitOptions.RemoveEmptyEntries), index => index.Split('/')[0]);
 					int amountOfVertexIndexes = 4;
 
 					if (Int32.TryParse(subLine[1], out indices[0]) == false)
