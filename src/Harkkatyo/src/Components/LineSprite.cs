@@ -288,6 +288,7 @@ namespace Harkkatyo.src.Components
         {
             if (imgLoaded)
             {
+                bool reconstructionDone = true;
                 foreach (Line l in lineData)
                 {
                     #region ANGULAR MOVEMENT
@@ -348,8 +349,6 @@ namespace Harkkatyo.src.Components
                     /* This does the reconstruction of an image, lines move to their original positions */
                     if (reconstructionData.enabled)
                     {
-                        bool reconstructionDone = true;
-
 
                         #region MOVING LINES
                         if (!l.p1.sleep)
@@ -452,7 +451,7 @@ namespace Harkkatyo.src.Components
             int currLineGroup = (int)lineData[0].p1.Y;
             int currLoopCnt = 0;
 
-            bool done = false;
+            int landedLines = 0;
 
             for (int i = 0; i < lineData.Count; i++)
             {
@@ -476,7 +475,7 @@ namespace Harkkatyo.src.Components
                         }
                         else
                         {
-                            done = true;
+                            landedLines++;
                         }
                     }
                     else // moving down
@@ -488,13 +487,13 @@ namespace Harkkatyo.src.Components
                         }
                         else
                         {
-                            done = true;
+                            landedLines++;
                         }
                     }
                 }
             }
 
-            return done;
+            return landedLines == lineData.Count;
         }
 
         double siner;
