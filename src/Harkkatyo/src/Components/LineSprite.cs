@@ -103,8 +103,8 @@ namespace Harkkatyo.src.Components
             //calculate lines
             List<Line> ret = new List<Line>();
 
-            int maxRows = img.Width - 1;
-            int maxColumns = img.Height - 1;
+            int maxRows = img.Width;
+            int maxColumns = img.Height;
 
             int currentX = 0;
             int currentY = 0;
@@ -644,7 +644,7 @@ namespace Harkkatyo.src.Components
                 }
                 else if (dynamicP.angle < wantedAngle)
                 {
-                    dynamicP.angle = Tools.SetAngle(wantedAngle + motionRad);
+                    dynamicP.angle = Tools.SetAngle(wantedAngle - motionRad);
                 }
             }
         }
