@@ -97,7 +97,7 @@ namespace Harkkatyo.src.Scenes
         {
             delay++;
 
-            for (int i = 1; i < lines.Count; i++)
+            for (int i = 0; i < lines.Count; i++)
             {
                 jiggle += 0.1 * d;
                 lines[i].p1.X += Math.Cos(jiggle / 4) * 5;

@@ -142,7 +142,7 @@ namespace Harkkatyo.src.Scenes.Parts
                 pos.X = -300 + radius;
             }
 
-            if (pos.Y + radius <= -240)
+            if (pos.Y - radius <= -240)
             {
                 pos.Y = -240 + radius;
             }
@@ -189,7 +189,7 @@ namespace Harkkatyo.src.Scenes.Parts
                 CreateCircle(radius * 0.94);
             }
 
-            for (int i = 1; i < lines.Count; i++)
+            for (int i = 0; i < lines.Count; i++)
             {
                 lines[i].Identity();
                 lines[i].p1 += pos;
