@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using Harkkatyo.src;
 
 namespace Harkkatyo
@@ -91,7 +92,9 @@ namespace Harkkatyo
 
                 if (!Int32.TryParse(splitted[0], out splitIndex))
                     Console.WriteLine("Syncdata(track number) parsing failed at: " + splitted[0]);
-                if (!Double.TryParse(splitted[1], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"), out s))
+                if (splitted.Length < 2)
+                    Console.WriteLine("Syncdata(sync time) parsing failed at: " + line);
+                else if (!Double.TryParse(splitted[1], System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.CreateSpecificCulture("en-US"), out s))
                     Console.WriteLine("Syncdata(sync time) parsing failed at: " + splitted[1]);
 
                 if (splitIndex != 0 && s != 0.0)
@@ -99,6 +102,7 @@ namespace Harkkatyo
 			}
         }
 
+        [MethodImpl(MethodImplOptions.Synchronized)] // the worker thread adds while the game thread queries
         private static void AddRelevantSync(Sync s)
         {
             for (int i = 0; i < relevantSyncs.Length; i++)
@@ -121,6 +125,7 @@ namespace Harkkatyo
         /// </summary>
         /// <param name="trackNumber"></param>
         /// <returns></returns>
+        [MethodImpl(MethodImplOptions.Synchronized)]
         public static bool QuerySync(int trackNumber)
         {
             if (!syncingEnabled) return false;
