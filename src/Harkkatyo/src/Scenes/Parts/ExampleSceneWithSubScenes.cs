@@ -7,10 +7,10 @@ namespace Harkkatyo.src.Scenes.Parts
     {
         public override void Init()
         {
-            // Lis채t채채n subscenet (init kutsutaan joka subscenelle)
+            // Lisätään subscenet (init kutsutaan joka subscenelle)
             AddSubScene("TESTBED", new TestBed());
 
-            // Kutsu t채t erikoisen subsceneluokan funtkiota, joka alustaa kaikki subscenet
+            // Kutsu tät erikoisen subsceneluokan funtkiota, joka alustaa kaikki subscenet
             InitSubScenes();
 
             // Vaihdetaan ohjelman alussa sopivaan scene'en
