@@ -7,7 +7,7 @@ namespace Harkkatyo.src.Components
         public Vector4[] vertices = null;
     
 
-        public POLYGON_TYPE type = 0x0000;
+        public POLYGON_TYPE type = POLYGON_TYPE.TRIANGLE;
 
         public Polygon(Vector4[] verts, POLYGON_TYPE type )
         {

@@ -39,7 +39,7 @@ namespace Harkkatyo.src.Scenes.Parts
 				drop -= 3 * delta;
 				pos.Y += drop;
 				img.MoveSpriteTo(pos.X, pos.Y);
-				if (pos.Y < -240 - (double)img.ImgDimensions.Y)
+				if (pos.Y < -240 - img.ImgDimensions.Y)
 				{
 					init(0, 0);
 				}
