@@ -202,10 +202,10 @@ namespace Harkkatyo.src.Components
 				return;
 			}
 
-			vec1.X = vec1.X * 600f/ vec1.W * 2f;
-			vec1.Y = vec1.Y * 480f / vec1.W * 2f;
-			vec2.X = vec2.X * 600f / vec2.W * 2f;
-			vec2.Y = vec2.Y * 480f / vec2.W * 2f;
+			vec1.X = vec1.X * Demo.WIDTH / vec1.W * 2f;
+			vec1.Y = vec1.Y * Demo.HEIGHT / vec1.W * 2f;
+			vec2.X = vec2.X * Demo.WIDTH / vec2.W * 2f;
+			vec2.Y = vec2.Y * Demo.HEIGHT / vec2.W * 2f;
 
 			Line line;
 			Color finalColor = Color.Black;

@@ -109,14 +109,14 @@ namespace Harkkatyo.src.Components
         /// <returns></returns>
         public static bool IsInsideScreen(Vec2 left, Vec2 right)
         {
-            if (left.X < -300 && right.X < -300)
+            if (left.X < Demo.LEFT_EDGE && right.X < Demo.LEFT_EDGE)
                 return false;
-            if (left.X > 300 && right.X > 300)
+            if (left.X > Demo.RIGHT_EDGE && right.X > Demo.RIGHT_EDGE)
                 return false;
 
-            if (left.Y > 240 && right.Y > 240)
+            if (left.Y > Demo.TOP_EDGE && right.Y > Demo.TOP_EDGE)
                 return false;
-            if (left.Y < -240 && right.Y < -240)
+            if (left.Y < Demo.BOTTOM_EDGE && right.Y < Demo.BOTTOM_EDGE)
                 return false;
 
             return true;
@@ -131,13 +131,13 @@ namespace Harkkatyo.src.Components
         public static int findRegion(int x, int y)
         {
             int region = 0;
-            if (y >= 240)
+            if (y >= Demo.TOP_EDGE)
                 region |= 1;
-            else if (y < -240)
+            else if (y < Demo.BOTTOM_EDGE)
                 region |= 2;
-            if (x >= 300)
+            if (x >= Demo.RIGHT_EDGE)
                 region |= 4;
-            else if (x < -300)
+            else if (x < Demo.LEFT_EDGE)
                 region |= 8;
             return region;
         }
@@ -175,7 +175,7 @@ namespace Harkkatyo.src.Components
                     {
                         tmp = y2 - y1;
                         if (tmp != 0)
-                            xnew = x1 + (x2 - x1) * (240 - y1) / tmp;
+                            xnew = x1 + (x2 - x1) * (Demo.TOP_EDGE - y1) / tmp;
                         else
                             xnew = x1;
                         ynew = 239;
@@ -184,17 +184,17 @@ namespace Harkkatyo.src.Components
                     {
                         tmp = y2 - y1;
                         if (tmp != 0)
-                            xnew = x1 + (x2 - x1) * (-240 - y1) / tmp;
+                            xnew = x1 + (x2 - x1) * (Demo.BOTTOM_EDGE - y1) / tmp;
                         else
                             xnew = x1;
-                        ynew = -240;
+                        ynew = Demo.BOTTOM_EDGE;
 
                     }
                     else if ((r & 4) == 4)            // right
                     {
                         tmp = x2 - x1;
                         if (tmp != 0)
-                            ynew = y1 + (y2 - y1) * (300 - x1) / tmp;
+                            ynew = y1 + (y2 - y1) * (Demo.RIGHT_EDGE - x1) / tmp;
                         else
                             ynew = y1;
                         xnew = 299;
@@ -203,10 +203,10 @@ namespace Harkkatyo.src.Components
                     {
                         tmp = x2 - x1;
                         if (tmp != 0)
-                            ynew = y1 + (y2 - y1) * (-300 - x1) / tmp;
+                            ynew = y1 + (y2 - y1) * (Demo.LEFT_EDGE - x1) / tmp;
                         else
                             ynew = y1;
-                        xnew = -300;
+                        xnew = Demo.LEFT_EDGE;
                     }
 
 

@@ -16,7 +16,7 @@ namespace Harkkatyo.src.Scenes
 
         public override void Init()
         {
-            ball = new Pallo(0, -240, 70, 1);
+            ball = new Pallo(0, Demo.BOTTOM_EDGE, 70, 1);
             test1 = new LineSprite("drop.png");
             test1.MoveSpriteTo(0, 0);
             test1.RandomizeAngleAndSetMagnitude(3);

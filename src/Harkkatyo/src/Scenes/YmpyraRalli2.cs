@@ -68,7 +68,7 @@ namespace Harkkatyo.src.Scenes
 
 		public override void Init()
 		{
-			ball = new Pallo(0, -240, 70);
+			ball = new Pallo(0, Demo.BOTTOM_EDGE, 70);
 		}
 		public override void Draw(Canvas canvas, double delta)
 		{

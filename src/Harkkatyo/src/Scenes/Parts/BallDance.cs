@@ -132,19 +132,19 @@ namespace Harkkatyo.src.Scenes.Parts
 
 
             // check boundaries
-            if (pos.X + radius >= 300)
+            if (pos.X + radius >= Demo.RIGHT_EDGE)
             {
-                pos.X = 300 - radius;
+                pos.X = Demo.RIGHT_EDGE - radius;
             }
 
-            if (pos.X - radius <= -300)
+            if (pos.X - radius <= Demo.LEFT_EDGE)
             {
-                pos.X = -300 + radius;
+                pos.X = Demo.LEFT_EDGE + radius;
             }
 
-            if (pos.Y - radius <= -240)
+            if (pos.Y - radius <= Demo.BOTTOM_EDGE)
             {
-                pos.Y = -240 + radius;
+                pos.Y = Demo.BOTTOM_EDGE + radius;
             }
         }
 
@@ -167,7 +167,7 @@ namespace Harkkatyo.src.Scenes.Parts
             }
 
             yForce -= 0.1;
-            if (pos.Y < -240 + radius && !disableFloor)
+            if (pos.Y < Demo.BOTTOM_EDGE + radius && !disableFloor)
             {
                 yForce = ySpeed;
             }
@@ -175,11 +175,11 @@ namespace Harkkatyo.src.Scenes.Parts
 
 
 
-            if (pos.X > 300 - radius)
+            if (pos.X > Demo.RIGHT_EDGE - radius)
             {
                 dir = !dir;
             }
-            if (pos.X < -300 + radius)
+            if (pos.X < Demo.LEFT_EDGE + radius)
             {
                 dir = !dir;
             }

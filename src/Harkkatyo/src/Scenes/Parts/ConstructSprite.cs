@@ -13,7 +13,7 @@ namespace Harkkatyo.src.Scenes.Parts
         {
             sprite = new LineSprite("faceletti.png");
             sprite.MoveSpriteTo(0.0, 0.0);
-            sprite.MessLinesPositionsSplit(-300.0 - sprite.ImgDimensions.X / 2.0, 300.0 + sprite.ImgDimensions.Y / 2.0);
+            sprite.MessLinesPositionsSplit(Demo.LEFT_EDGE - sprite.ImgDimensions.X / 2.0, Demo.RIGHT_EDGE + sprite.ImgDimensions.Y / 2.0);
             sprite.RandomizeAngleAndSetMagnitude(100.0);
             sprite.enableAngularMovement = true;
 

@@ -15,7 +15,7 @@ namespace Harkkatyo.src.Scenes.Parts
         {
             testSprite = new LineSprite("drop.png");
             testSprite.MoveSpriteTo(0, 0);
-            testSprite.MessLinesPositionsSplit(-300, 300);
+            testSprite.MessLinesPositionsSplit(Demo.LEFT_EDGE, Demo.RIGHT_EDGE);
             testSprite.RandomizeAngleAndSetMagnitude(1.1);
             testSprite.enableAngularMovement = true;
             testSprite.reconstructionData.enabled = true;

@@ -53,12 +53,12 @@ namespace Harkkatyo.src.Scenes.Parts
             }
 
             moon = new LineSprite("moon.png");
-            moon.MoveSpriteTo(-300.0 + moon.ImgDimensions.X / 2.0 + 20.0, 240.0 - moon.ImgDimensions.Y / 2.0 - 20.0);
+            moon.MoveSpriteTo(Demo.LEFT_EDGE + moon.ImgDimensions.X / 2.0 + 20.0, Demo.TOP_EDGE - moon.ImgDimensions.Y / 2.0 - 20.0);
 
             stars = new List<SkyStar>();
             for (int i = 0; i <= NUM_STARS; i++)
             {
-                stars.Add(new SkyStar(RandomGen.NextInt(-300, 300), 290.0, RandomGen.NextInt(-220, 220)));
+                stars.Add(new SkyStar(RandomGen.NextInt(Demo.LEFT_EDGE, Demo.RIGHT_EDGE), 290.0, RandomGen.NextInt(-220, 220)));
             }
         }
 
@@ -179,9 +179,9 @@ namespace Harkkatyo.src.Scenes.Parts
                 xPos += xPos / zPos * delta * starSpeed;
                 yPos += yPos / zPos * delta * starSpeed;
 
-                if (xPos < -300.0 || xPos > 300.0)
+                if (xPos < Demo.LEFT_EDGE || xPos > Demo.RIGHT_EDGE)
                     xPos = RandomGen.NextInt(-30, starSpawnArea);
-                if (yPos < -240.0 || yPos > 240.0)
+                if (yPos < Demo.BOTTOM_EDGE || yPos > Demo.TOP_EDGE)
                     yPos = RandomGen.NextInt(-30, starSpawnArea);
             }
 

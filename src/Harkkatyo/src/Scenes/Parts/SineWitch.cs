@@ -64,7 +64,7 @@ namespace Harkkatyo.src.Scenes.Parts
 
             public bool isBelowScreen()
             {
-                if (pos.Y < -240 - img.ImgDimensions.Y)
+                if (pos.Y < Demo.BOTTOM_EDGE - img.ImgDimensions.Y)
                 {
                     return true;
                 }
@@ -85,7 +85,7 @@ namespace Harkkatyo.src.Scenes.Parts
             witch = new LineSprite("witch.png");
 
             witchPos.X = 0;
-            witchPos.Y = -240-witch.ImgDimensions.Y/2;
+            witchPos.Y = Demo.BOTTOM_EDGE-witch.ImgDimensions.Y/2;
 
             witch.MoveSpriteTo(witchPos.X, witchPos.Y);
 
@@ -105,7 +105,7 @@ namespace Harkkatyo.src.Scenes.Parts
             colorBackground.MoveSpriteTo(0, 0);
 
             colorBackground.RandomizeAngleAndSetMagnitude(1.4);
-            colorBackground.MessLinesPositionsSplit(-300 - colorBackground.ImgDimensions.X, 300 + colorBackground.ImgDimensions.X);
+            colorBackground.MessLinesPositionsSplit(Demo.LEFT_EDGE - colorBackground.ImgDimensions.X, Demo.RIGHT_EDGE + colorBackground.ImgDimensions.X);
             colorBackground.enableAngularMovement = true;
             colorBackground.RandomizeAngleAndSetMagnitude(150);
           

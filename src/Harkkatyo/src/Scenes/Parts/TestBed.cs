@@ -39,7 +39,7 @@ namespace Harkkatyo.src.Scenes.Parts
 				drop -= 3 * delta;
 				pos.Y += drop;
 				img.MoveSpriteTo(pos.X, pos.Y);
-				if (pos.Y < -240 - img.ImgDimensions.Y)
+				if (pos.Y < Demo.BOTTOM_EDGE - img.ImgDimensions.Y)
 				{
 					init(0, 0);
 				}
@@ -90,7 +90,7 @@ namespace Harkkatyo.src.Scenes.Parts
 			render3D.Init(new Vector3(0, 0, -25.0f), (float)Render3D.ToRadian(45.0), -1.0f);
 			t.Start();
 			t.Interval = 999.0;
-			wutte.MoveSpriteTo(0, 240.0 + wutte.ImgDimensions.Y);
+			wutte.MoveSpriteTo(0, Demo.TOP_EDGE + wutte.ImgDimensions.Y);
 			startTimes = wutte.GenStartTimes(0.05);
 		}
 		public override void Draw(Canvas canvas, double delta)

@@ -16,7 +16,7 @@ namespace Harkkatyo.src.Scenes.Parts
         public override void Init()
         {
             jorkki = new LineSprite("duckosmall.png");
-            jorkki.MoveSpriteTo(0, 240 + jorkki.ImgDimensions.Y / 2);
+            jorkki.MoveSpriteTo(0, Demo.TOP_EDGE + jorkki.ImgDimensions.Y / 2);
 
             timeGaps = jorkki.GenStartTimes(.015);
             timer.Interval = 999;
